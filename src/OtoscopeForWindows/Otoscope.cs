@@ -282,7 +282,7 @@ namespace OtoscopeForWindows
             // Video files are always named by timestamp, not by the user's name pattern.
             pictureName = DateTime.Now.ToString("yyyyMMdd_HHmmss");
 
-            string addressVideoFileName = sfd.SelectedPath + @"\" + pictureName + ".mp4";
+            string addressVideoFileName = Path.Combine(sfd.SelectedPath, pictureName + ".mp4");
 
             // Records at 20 frames per second, MPEG-4, BITRATE bits per second (5,000,000).
             writer.Open(addressVideoFileName, resolutionVideoWidth, resolutionVideoHeight,
@@ -362,11 +362,11 @@ namespace OtoscopeForWindows
                 Directory.CreateDirectory(sfd.SelectedPath);
             }
 
-            pictureAddressFileName = sfd.SelectedPath + @"\" + pictureName + ".jpg";
+            pictureAddressFileName = Path.Combine(sfd.SelectedPath, pictureName + ".jpg");
             lastPictureFileName = pictureAddressFileName;
             try
             {
-                original.Save(pictureAddressFileName);
+                original.Save(pictureAddressFileName, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
             catch (Exception ex)
             {
@@ -663,7 +663,7 @@ namespace OtoscopeForWindows
 
             InitializeComponent();
 
-            sfd.SelectedPath = MEDIA_DEFAULT_PATH;
+            sfd.SelectedPath = ConfigurationManager.AppSettings["address"] ?? MEDIA_DEFAULT_PATH;
 
             // With no device at start, Threadcheckoutotoscope sees checkUSB fail at once and
             // passes straight to Threadcheckotoscope, which shows the not-found message.
@@ -709,6 +709,10 @@ namespace OtoscopeForWindows
 
                     this.resolutionVideoWidth = cam.VideoResolution.FrameSize.Width;
                     this.resolutionVideoHeight = cam.VideoResolution.FrameSize.Height;
+                    // A camera plugged back in starts again at this size, so crop and zoom start over.
+                    width = 0;
+                    height = 0;
+                    boosttimes = 1;
 
                 }
                 catch (Exception e1)
@@ -850,7 +854,8 @@ namespace OtoscopeForWindows
             }
 
             // While saved photos are being reviewed, live frames must not overwrite pictureBox1.
-            if (!isimageReviewing)
+            // Frames that come before the window is made are not shown.
+            if (!isimageReviewing && pictureBox1.IsHandleCreated)
             {
                 try
                 {
@@ -868,7 +873,16 @@ namespace OtoscopeForWindows
                                                          (eventArgs.Frame.Height - height) / 2,
                                                           width,
                                                           height);
-                    pictureBox1.Image = (Image)eventArgs.Frame.Clone(cloneRect, eventArgs.Frame.PixelFormat);
+                    Image frame = eventArgs.Frame.Clone(cloneRect, eventArgs.Frame.PixelFormat);
+                    // The picture box is changed on its own thread: changed from this one, it races
+                    // its own painting under Mono. A review that began meanwhile keeps its photo.
+                    pictureBox1.BeginInvoke((MethodInvoker)delegate
+                    {
+                        if (!isimageReviewing)
+                        {
+                            pictureBox1.Image = frame;
+                        }
+                    });
 
                 }
                 catch (Exception e1)
