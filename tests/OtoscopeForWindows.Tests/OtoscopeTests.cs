@@ -251,6 +251,7 @@ namespace OtoscopeForWindows.Tests
                     while (!restarted.StandardOutput.ReadLine().StartsWith("Stand-in camera: property"))
                     {
                     }
+                    // Photos are named by the second: this one must not replace the first.
                     Pump(1100);
                     File.WriteAllText(Path.Combine(scopeDir, "pressed"), "");
                     Assert.IsTrue(WaitFor(() => Directory.GetFiles(chosen, "*.jpg").Length == 2));
@@ -274,6 +275,7 @@ namespace OtoscopeForWindows.Tests
                 Assert.IsTrue(WaitFor(() => LiveSize() == size));
                 Click("capture");
                 Click("zoomIn");
+                // Photos are named and ordered by the second.
                 Pump(1100);
             }
             Click("imageReview");
