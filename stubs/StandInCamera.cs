@@ -1,7 +1,8 @@
 // Stand-in for the USB otoscope camera itself (vid_058f, pid_3823): no device is attached here, so
 // the stand-ins of AForge.Video, AForge.Video.DirectShow and DirectShowLib in this folder all
 // speak for this one virtual camera. Files in the folder named by SCOPE_STANDIN_DIR set its state:
-// "unplugged" disconnects it, "pressed" holds its snapshot button down (read by ACamDll.c).
+// "unplugged" disconnects it, "pressed" holds its snapshot button down (read by ACamDll.c),
+// "capitals" lists its device name in capitals, as some Windows drivers do.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -36,7 +37,9 @@ namespace StandIns
         public static string[] Enumerate(Guid category)
         {
             Thread.Sleep(30);
-            return category == VideoInputDevice && Connected ? new[] { Moniker } : new string[0];
+            string dir = Environment.GetEnvironmentVariable("SCOPE_STANDIN_DIR");
+            string moniker = dir != null && File.Exists(Path.Combine(dir, "capitals")) ? Moniker.ToUpperInvariant() : Moniker;
+            return category == VideoInputDevice && Connected ? new[] { moniker } : new string[0];
         }
 
         /// <summary>

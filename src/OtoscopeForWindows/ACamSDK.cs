@@ -205,18 +205,22 @@ namespace OtoscopeForWindows
 
         /// <summary>
         /// Read-modify-write sets only bit 0x40 and keeps the other seven bits. The direction
-        /// register is written before the level register.
+        /// register is written before the level register, under the lock that the reads take, so
+        /// the button loop's reads do not come between.
         /// </summary>
         public unsafe void setFlashLampOn()
         {
-            byte LED_ON = 0x40;
-            byte direction = procReadFromISP(LED_DIREC);
-            direction |= LED_ON;
-            ALC_ProcWriteToISP(LED_DIREC, 1, &direction);
-            direction = procReadFromISP(LED_LOC);
-            direction |= LED_ON;
-            ALC_ProcWriteToISP(LED_LOC, 1, &direction);
-            flashLampIsOn = true;
+            lock (lockFlag)
+            {
+                byte LED_ON = 0x40;
+                byte direction = procReadFromISP(LED_DIREC);
+                direction |= LED_ON;
+                ALC_ProcWriteToISP(LED_DIREC, 1, &direction);
+                direction = procReadFromISP(LED_LOC);
+                direction |= LED_ON;
+                ALC_ProcWriteToISP(LED_LOC, 1, &direction);
+                flashLampIsOn = true;
+            }
         }
 
         /// <summary>
@@ -224,15 +228,18 @@ namespace OtoscopeForWindows
         /// </summary>
         public unsafe void setFlashLampOff()
         {
-            byte LED_ON = 0x40;
-            byte direction = procReadFromISP(LED_DIREC);
-            direction &= (byte)~LED_ON;
-            ALC_ProcWriteToISP(LED_DIREC, 1, &direction);
+            lock (lockFlag)
+            {
+                byte LED_ON = 0x40;
+                byte direction = procReadFromISP(LED_DIREC);
+                direction &= (byte)~LED_ON;
+                ALC_ProcWriteToISP(LED_DIREC, 1, &direction);
 
-            direction = procReadFromISP(LED_LOC);
-            direction &= (byte)~LED_ON;
-            ALC_ProcWriteToISP(LED_LOC, 1, &direction);
-            flashLampIsOn = false;
+                direction = procReadFromISP(LED_LOC);
+                direction &= (byte)~LED_ON;
+                ALC_ProcWriteToISP(LED_LOC, 1, &direction);
+                flashLampIsOn = false;
+            }
         }
 
         /// <summary>

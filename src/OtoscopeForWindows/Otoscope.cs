@@ -152,7 +152,12 @@ namespace OtoscopeForWindows
                 {
                     Thread thread = new Thread(Threadcheckotoscope);
                     thread.Start();
-                    pictureBox1.Image = null;
+                    // Cleared on the window's thread, as the frames are shown; before the window is
+                    // made, no frame has been shown.
+                    if (pictureBox1.IsHandleCreated)
+                    {
+                        pictureBox1.BeginInvoke((MethodInvoker)delegate { pictureBox1.Image = null; });
+                    }
                     break;
                 }
             }
@@ -214,15 +219,25 @@ namespace OtoscopeForWindows
                     return;
                 }
 
-                if ((i % 2) == 0)
+                // The button is changed on the window's thread; a blink still queued when the
+                // recording stops is dropped.
+                int n = i;
+                record.BeginInvoke((MethodInvoker)delegate
                 {
-                    record.BackgroundImage = Resources.Record_Video;
+                    if (!isRecording)
+                    {
+                        return;
+                    }
+                    if ((n % 2) == 0)
+                    {
+                        record.BackgroundImage = Resources.Record_Video;
 
-                }
-                else
-                {
-                    record.BackgroundImage = Resources.Recording_Video;
-                }
+                    }
+                    else
+                    {
+                        record.BackgroundImage = Resources.Recording_Video;
+                    }
+                });
 
                 Thread.Sleep(1000);
                 i++;
@@ -478,8 +493,12 @@ namespace OtoscopeForWindows
 
         private void Otoscope_Closing(object sender, EventArgs e)
         {
-            // Releases the camera SDK before the process ends.
+            // Releases the camera SDK and finishes a running recording before the process ends.
             unInitCamSDK();
+            if (writer != null && writer.IsOpen)
+            {
+                writer.Close();
+            }
             // The watcher and blink threads are foreground threads. Environment.Exit ends them
             // together with the process.
             Environment.Exit(Environment.ExitCode);
@@ -584,11 +603,12 @@ namespace OtoscopeForWindows
 
 
                 // System.Threading.Timer fires on a pool thread, so dismissToast marshals back
-                // with Invoke.
+                // with Invoke. The label holds the timer, so that it is not collected before it fires.
                 System.Threading.Timer timer = new System.Threading.Timer((object sender) =>
                 {
                     dismissToast(toastMsg);
                 });
+                toastMsg.Tag = timer;
 
                 // A period of -1 makes the timer fire only once, after duration milliseconds.
                 timer.Change(duration, -1);
@@ -684,7 +704,8 @@ namespace OtoscopeForWindows
         {
             for (int i = 0; i < usbCams.Count; i++)
             {
-                if (usbCams[i].MonikerString.Contains("vid_058f") && usbCams[i].MonikerString.Contains("pid_3823"))
+                // Matched in either letter case, as checkUSB accepts both.
+                if (usbCams[i].MonikerString.ToLowerInvariant().Contains("vid_058f") && usbCams[i].MonikerString.ToLowerInvariant().Contains("pid_3823"))
                 {
                     cam = new VideoCaptureDevice(usbCams[i].MonikerString);
                     break;
@@ -786,6 +807,7 @@ namespace OtoscopeForWindows
             MenuItem item1 = (MenuItem)sender;
             Graphics gr = e.Graphics;
             Font f = new Font("Arial", 10, System.Drawing.FontStyle.Italic);
+            f.Dispose();
 
             // Every resolution item gets a fixed 200 x 40 size; the text is not measured.
             e.ItemWidth = 200;
@@ -816,6 +838,7 @@ namespace OtoscopeForWindows
             }
 
             e.Graphics.DrawString(text, font, brush, e.Bounds.X + bmpRect.Width, e.Bounds.Y);
+            font.Dispose();
         }
 
         //camera event
@@ -842,11 +865,10 @@ namespace OtoscopeForWindows
                 catch (Exception e1)
                 {
                     Console.WriteLine(e1.GetType().Name + e1.Message + e1.HelpLink);
-                    return;
                 }
 
                 // Stopping a recording only clears isRecording. The file is closed here, on the
-                // next frame that arrives.
+                // next frame that arrives, written or not (one of another size is refused).
                 if (!isRecording)
                 {
                     writer.Close();
@@ -910,6 +932,8 @@ namespace OtoscopeForWindows
                                                         picturewidth,
                                                         pictureheight);
                 Bitmap newimg = pictureimage.Clone(cloneRect, pictureimage.PixelFormat);
+                // The clone holds its own pixels, so the file is let go at once.
+                pictureimage.Dispose();
                 pictureBox1.Image = newimg;
             }
         }

@@ -64,6 +64,17 @@ namespace OtoscopeForWindows.Tests
         }
 
         [Test]
+        public void ACameraListedInCapitalsStartsToo()
+        {
+            File.WriteAllText(Path.Combine(scopeDir, "capitals"), "");
+            // A camera that is not taken up stops the start at a message box.
+            using (WhenDialogShows(dialog => dialog.Close()))
+            {
+                Start();
+            }
+        }
+
+        [Test]
         public void ZoomInNarrowsTheCentredCropAndZoomOutStepsBack()
         {
             Start();
@@ -318,13 +329,35 @@ namespace OtoscopeForWindows.Tests
         public void RecordingWritesAnMpeg4VideoAtTheLiveResolution()
         {
             Start();
+            Button record = Find<Button>("record");
+            int changes = 0;
+            bool elsewhere = false;
+            record.BackgroundImageChanged += delegate
+            {
+                changes++;
+                elsewhere |= record.InvokeRequired;
+            };
             Assert.AreEqual("mpeg4,640,480,20/1", Record(2));
             Assert.IsTrue(Find<Button>("capture").Enabled);
+            Assert.GreaterOrEqual(changes, 4, "the record button blinks");
+            Assert.IsFalse(elsewhere, "on the window's thread");
 
             form.menuItemVideoResolutionNum1[0].PerformClick();
             Assert.IsTrue(WaitFor(() => LiveSize() == new Size(1280, 720)));
             Pump(1000);
             Assert.AreEqual("mpeg4,1280,720,20/1", Record(1));
+
+            // A resolution chosen while recording: the live view follows it, and the video, which
+            // keeps its own size, is still finished when the recording stops.
+            Pump(1000);
+            string[] before = Videos();
+            Click("record");
+            Pump(500);
+            form.menuItemVideoResolutionNum1[1].PerformClick();
+            Assert.IsTrue(WaitFor(() => LiveSize() == new Size(640, 480)), "the live view follows");
+            Click("record");
+            string video = Videos().Except(before).Single();
+            Assert.IsTrue(WaitFor(() => Probe(video) != null), "ffprobe reads " + video);
         }
 
         /// <summary>
@@ -439,7 +472,7 @@ namespace OtoscopeForWindows.Tests
         /// <summary>
         /// Answers the next modal dialog, which blocks the click that opens it, from a timer.
         /// </summary>
-        private void WhenDialogShows(Action<Form> answer)
+        private System.Windows.Forms.Timer WhenDialogShows(Action<Form> answer)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
@@ -452,6 +485,7 @@ namespace OtoscopeForWindows.Tests
                 }
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>
