@@ -23,11 +23,14 @@ namespace StandIns
 
         public static bool Connected
         {
-            get
-            {
-                string dir = Environment.GetEnvironmentVariable("SCOPE_STANDIN_DIR");
-                return dir == null || !File.Exists(Path.Combine(dir, "unplugged"));
-            }
+            get { return !Has("unplugged"); }
+        }
+
+        /// <summary>Whether a file of this name sets the camera's state.</summary>
+        private static bool Has(string name)
+        {
+            string dir = Environment.GetEnvironmentVariable("SCOPE_STANDIN_DIR");
+            return dir != null && File.Exists(Path.Combine(dir, name));
         }
 
         /// <summary>
@@ -37,8 +40,7 @@ namespace StandIns
         public static string[] Enumerate(Guid category)
         {
             Thread.Sleep(30);
-            string dir = Environment.GetEnvironmentVariable("SCOPE_STANDIN_DIR");
-            string moniker = dir != null && File.Exists(Path.Combine(dir, "capitals")) ? Moniker.ToUpperInvariant() : Moniker;
+            string moniker = Has("capitals") ? Moniker.ToUpperInvariant() : Moniker;
             return category == VideoInputDevice && Connected ? new[] { moniker } : new string[0];
         }
 

@@ -470,7 +470,8 @@ namespace OtoscopeForWindows.Tests
         }
 
         /// <summary>
-        /// Answers the next modal dialog, which blocks the click that opens it, from a timer.
+        /// Answers the next modal dialog, which blocks the click that opens it, from a timer. The
+        /// timer is returned, to be disposed where no dialog may come.
         /// </summary>
         private System.Windows.Forms.Timer WhenDialogShows(Action<Form> answer)
         {
