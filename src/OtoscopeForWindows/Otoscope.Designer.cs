@@ -41,7 +41,7 @@ namespace OtoscopeForWindows
             this.panel_setting = new System.Windows.Forms.Panel();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.videoResolutionMenu = new System.Windows.Forms.ContextMenu();
-            this.pictureResolutinMenu = new System.Windows.Forms.ContextMenu();
+            this.pictureResolutionMenu = new System.Windows.Forms.ContextMenu();
             this.videoResolutionMenu2 = new System.Windows.Forms.ContextMenu();
             this.panel_main.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.trackBar1)).BeginInit();
@@ -154,7 +154,7 @@ namespace OtoscopeForWindows
             this.btn_zoom_in.Name = "btn_zoom_in";
             this.toolTip1.SetToolTip(this.btn_zoom_in, resources.GetString("btn_zoom_in.ToolTip"));
             this.btn_zoom_in.UseVisualStyleBackColor = true;
-            this.btn_zoom_in.Click += new System.EventHandler(this.btn_zoon_in_onClicked);
+            this.btn_zoom_in.Click += new System.EventHandler(this.btn_zoom_in_onClicked);
             // 
             // btn_videoResolution
             // 
@@ -292,7 +292,7 @@ namespace OtoscopeForWindows
         private System.Windows.Forms.Panel panel_preview;
         private System.Windows.Forms.Panel panel_setting;
         private System.Windows.Forms.ContextMenu videoResolutionMenu;
-        private System.Windows.Forms.ContextMenu pictureResolutinMenu;
+        private System.Windows.Forms.ContextMenu pictureResolutionMenu;
         private System.Windows.Forms.Button setup;
         private System.Windows.Forms.Button btn_return;
         private System.Windows.Forms.Button reverse;

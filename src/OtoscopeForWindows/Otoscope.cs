@@ -124,13 +124,13 @@ namespace OtoscopeForWindows
 
                 // pictureimage may still hold an earlier image here, in which case nothing is
                 // drawn. The call after the reset loads the newest photo at full size.
-                showpictrue();
+                showPicture();
                 isimageReviewing = true;
                 pictureimage = null;
                 picturewidth = 0;
                 pictureheight = 0;
                 pictureboosttimes = 1;
-                showpictrue();
+                showPicture();
             }
         }
 
@@ -356,7 +356,7 @@ namespace OtoscopeForWindows
             }
 
             // The snapshot is the displayed frame, so it carries the current digital zoom crop.
-            Bitmap original = getCamreaSnapshot();
+            Bitmap original = getCameraSnapshot();
             if (original == null)
             {
                 MessageBox.Show(LocRM.GetString("MSG_IMAGE_SAVE_FAILED"),
@@ -439,13 +439,13 @@ namespace OtoscopeForWindows
 
             previewPictureName = Convert.ToString(pictureFileNameArrayList[previewPictureNameNum]);
             
-            // Clearing pictureimage and the crop size makes showpictrue load the new file at full
+            // Clearing pictureimage and the crop size makes showPicture load the new file at full
             // size.
             pictureimage = null;
             picturewidth = 0;
             pictureheight = 0;
             pictureboosttimes = 1;
-            showpictrue();
+            showPicture();
         }
 
         private void reverse_Click(object sender, EventArgs e)
@@ -462,7 +462,7 @@ namespace OtoscopeForWindows
             picturewidth = 0;
             pictureheight = 0;
             pictureboosttimes = 1;
-            showpictrue();
+            showPicture();
         }
 
         private void setup_Click(object sender, EventArgs e)
@@ -660,7 +660,7 @@ namespace OtoscopeForWindows
         }
 
 
-        public Bitmap getCamreaSnapshot()
+        public Bitmap getCameraSnapshot()
         {
             lock (picture_lock_flag)
             {
@@ -793,8 +793,8 @@ namespace OtoscopeForWindows
                 videoResolutionMenu2.MenuItems.Clear();
 
                 menuItemPictureResolutionNum[0].Checked = true;
-                pictureResolutinMenu.MenuItems.Clear();
-                pictureResolutinMenu.MenuItems.AddRange(menuItemPictureResolutionNum);
+                pictureResolutionMenu.MenuItems.Clear();
+                pictureResolutionMenu.MenuItems.AddRange(menuItemPictureResolutionNum);
 
             }
 
@@ -914,7 +914,7 @@ namespace OtoscopeForWindows
             }
         }
         //取图像
-        void showpictrue()
+        void showPicture()
         {
             // Reloads only when pictureimage is null, so callers clear it to force a redraw. A
             // crop of 0 x 0 means the full image, cropped centered as in the live view.
@@ -1070,7 +1070,7 @@ namespace OtoscopeForWindows
             panel_setting.Hide();
         }
 
-        private void btn_zoon_in_onClicked(object sender, EventArgs e)
+        private void btn_zoom_in_onClicked(object sender, EventArgs e)
         {
             // Uses the same 7/8, 5/8, 4/8 steps as the live zoom, applied to the saved photo.
             if (pictureboosttimes <= 3)
@@ -1079,7 +1079,7 @@ namespace OtoscopeForWindows
                 pictureheight = (pictureheight * (8 - ((pictureboosttimes * 3) / 2))) / 8;
                 pictureimage = null;
                 pictureboosttimes++;
-                showpictrue();
+                showPicture();
             }
         }
 
@@ -1092,7 +1092,7 @@ namespace OtoscopeForWindows
                 picturewidth = (picturewidth * 8) / (8 - (pictureboosttimes * 3) / 2);
                 pictureheight = (pictureheight * 8) / (8 - (pictureboosttimes * 3) / 2);
                 pictureimage = null;
-                showpictrue();
+                showPicture();
             }
         }
 
@@ -1138,7 +1138,7 @@ namespace OtoscopeForWindows
 
         private void btn_pictureResolution_onClicked(object sender, EventArgs e)
         {
-            pictureResolutinMenu.Show(btn_pictureResolution, new Point(-260, btn_pictureResolution.Location.Y));
+            pictureResolutionMenu.Show(btn_pictureResolution, new Point(-260, btn_pictureResolution.Location.Y));
         }
 
         private void videoResolutionMenu_Popup(object sender, EventArgs e)
