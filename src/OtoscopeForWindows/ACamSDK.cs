@@ -213,12 +213,12 @@ namespace OtoscopeForWindows
             lock (lockFlag)
             {
                 byte LED_ON = 0x40;
-                byte direction = procReadFromISP(LED_DIREC);
-                direction |= LED_ON;
-                ALC_ProcWriteToISP(LED_DIREC, 1, &direction);
-                direction = procReadFromISP(LED_LOC);
-                direction |= LED_ON;
-                ALC_ProcWriteToISP(LED_LOC, 1, &direction);
+                byte value = procReadFromISP(LED_DIREC);
+                value |= LED_ON;
+                ALC_ProcWriteToISP(LED_DIREC, 1, &value);
+                value = procReadFromISP(LED_LOC);
+                value |= LED_ON;
+                ALC_ProcWriteToISP(LED_LOC, 1, &value);
                 flashLampIsOn = true;
             }
         }
@@ -231,13 +231,13 @@ namespace OtoscopeForWindows
             lock (lockFlag)
             {
                 byte LED_ON = 0x40;
-                byte direction = procReadFromISP(LED_DIREC);
-                direction &= (byte)~LED_ON;
-                ALC_ProcWriteToISP(LED_DIREC, 1, &direction);
+                byte value = procReadFromISP(LED_DIREC);
+                value &= (byte)~LED_ON;
+                ALC_ProcWriteToISP(LED_DIREC, 1, &value);
 
-                direction = procReadFromISP(LED_LOC);
-                direction &= (byte)~LED_ON;
-                ALC_ProcWriteToISP(LED_LOC, 1, &direction);
+                value = procReadFromISP(LED_LOC);
+                value &= (byte)~LED_ON;
+                ALC_ProcWriteToISP(LED_LOC, 1, &value);
                 flashLampIsOn = false;
             }
         }

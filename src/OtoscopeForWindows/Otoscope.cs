@@ -21,9 +21,9 @@ namespace OtoscopeForWindows
     {
         private const string DEVICE_NAME = "RocketScope";
 
-        public MenuItem[] menuItemPictureResolutionNum;//picturemenuitem
+        public MenuItem[] pictureResolutionItems;
 
-        public MenuItem[] menuItemVideoResolutionNum1;
+        public MenuItem[] videoResolutionItems;
         public VideoCaptureDevice cam;
         public FilterInfoCollection usbCams;
         int resolutionVideoWidth;
@@ -52,15 +52,15 @@ namespace OtoscopeForWindows
         /// <summary>
         /// 1 means no zoom; zoomIn raises it to 4 at most.
         /// </summary>
-        int boosttimes = 1;
+        int zoomLevel = 1;
         int picturewidth;
-        int pictureboosttimes = 1;
+        int pictureZoomLevel = 1;
         int pictureheight;
         int pictureresolutionwidth;
         int pictureresolutionheight;
-        String InputBoxString;
+        String pictureNamePattern;
 
-        Thread changepriture;
+        Thread blinkThread;
         static ResourceManager LocRM;
         bool isFirstTime = false;
         bool isConnected = false;
@@ -113,9 +113,9 @@ namespace OtoscopeForWindows
                 });
 
                 pictureFileNameArrayList.Clear();
-                foreach (FileInfo file1 in ImageFileNameArray)
+                foreach (FileInfo file in ImageFileNameArray)
                 {
-                    pictureFileNameArrayList.Add(file1.FullName);
+                    pictureFileNameArrayList.Add(file.FullName);
                 }
                 previewPictureNameLastNum = ImageFileNameArray.Length - 1;
                 previewPictureNameNum = previewPictureNameLastNum;
@@ -129,13 +129,13 @@ namespace OtoscopeForWindows
                 pictureimage = null;
                 picturewidth = 0;
                 pictureheight = 0;
-                pictureboosttimes = 1;
+                pictureZoomLevel = 1;
                 showPicture();
             }
         }
 
         //checkotoscope Using Thread    
-        void Threadcheckoutotoscope()
+        void watchForDisconnect()
         {
             while (true)
             {
@@ -146,11 +146,11 @@ namespace OtoscopeForWindows
 
                 usbCams = new FilterInfoCollection(FilterCategory.VideoInputDevice);
                 // The loop exits when no matching device is listed or isConnected was cleared. It
-                // then hands over to Threadcheckotoscope, which waits for the device to come back.
+                // then hands over to watchForReconnect, which waits for the device to come back.
                 // The loop does not sleep between enumerations.
                 if (!(checkUSB() && isConnected))
                 {
-                    Thread thread = new Thread(Threadcheckotoscope);
+                    Thread thread = new Thread(watchForReconnect);
                     thread.Start();
                     // Cleared on the window's thread, as the frames are shown; before the window is
                     // made, no frame has been shown.
@@ -164,7 +164,7 @@ namespace OtoscopeForWindows
 
         }
 
-        private void Threadcheckotoscope()
+        private void watchForReconnect()
         {
             try
             {
@@ -193,7 +193,7 @@ namespace OtoscopeForWindows
                 usbCams = new FilterInfoCollection(FilterCategory.VideoInputDevice);
 
                 // When the device reappears, Initialize rebuilds the camera and starts a new
-                // Threadcheckoutotoscope, so the two methods take turns watching for disconnect
+                // watchForDisconnect, so the two methods take turns watching for disconnect
                 // and reconnect.
                 if (checkUSB())
                 {
@@ -269,8 +269,8 @@ namespace OtoscopeForWindows
                 startRecording();
 
                 // Blinks the record button once per second until the thread is aborted on stop.
-                changepriture = new Thread(new ThreadStart(ThreadProc));
-                changepriture.Start();
+                blinkThread = new Thread(new ThreadStart(ThreadProc));
+                blinkThread.Start();
             }
             else
             {
@@ -281,7 +281,7 @@ namespace OtoscopeForWindows
                 capture.BackgroundImage = Resources.Take_Picture;
                 imageReview.BackgroundImage = Resources.Review;
 
-                changepriture.Abort();
+                blinkThread.Abort();
             }
 
         }
@@ -311,14 +311,14 @@ namespace OtoscopeForWindows
                 return;
             }
 
-            if (boosttimes <= 3)
+            if (zoomLevel <= 3)
             {
-                // Each step shrinks the crop by (8 - (boosttimes*3)/2)/8 in integer math, which
+                // Each step shrinks the crop by (8 - (zoomLevel*3)/2)/8 in integer math, which
                 // gives 7/8, then 5/8, then 4/8. A 640-wide frame goes 560, 350, 175, and
-                // boosttimes ends at 4, where the guard stops further steps.
-                width = (width * (8 - (boosttimes * 3) / 2)) / 8;
-                height = (height * (8 - (boosttimes * 3) / 2)) / 8;
-                boosttimes++;
+                // zoomLevel ends at 4, where the guard stops further steps.
+                width = (width * (8 - (zoomLevel * 3) / 2)) / 8;
+                height = (height * (8 - (zoomLevel * 3) / 2)) / 8;
+                zoomLevel++;
             }
         }
         //暂时忽略序号
@@ -326,11 +326,11 @@ namespace OtoscopeForWindows
         {
             // A null pattern, which InputBox returns on Cancel, falls back to a yyyyMMdd_HHmmss
             // timestamp.
-            if (InputBoxString == null)
+            if (pictureNamePattern == null)
             {
                 return DateTime.Now.ToString("yyyyMMdd_HHmmss");
             }
-            string imgname = InputBoxString;
+            string imgname = pictureNamePattern;
             // "xxx" is removed without a replacement, so the default "yyyyMMdd_hhmmss_xxx" yields
             // a name ending in "_".
             if (imgname.Contains("xxx"))
@@ -391,22 +391,22 @@ namespace OtoscopeForWindows
 
             try
             {
-                Configuration config0 = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                KeyValueConfigurationCollection ConfigCollection0 = config0.AppSettings.Settings;
-                if (ConfigCollection0["pictureNameNum"] == null)
+                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                KeyValueConfigurationCollection settings = config.AppSettings.Settings;
+                if (settings["pictureNameNum"] == null)
                 {
-                    ConfigCollection0.Add("pictureNameNum", Convert.ToString(lastPictureFileNameNum));
+                    settings.Add("pictureNameNum", Convert.ToString(lastPictureFileNameNum));
                 }
                 else
                 {
-                    ConfigCollection0["pictureNameNum"].Value = Convert.ToString(lastPictureFileNameNum);
+                    settings["pictureNameNum"].Value = Convert.ToString(lastPictureFileNameNum);
                 }
-                config0.Save(ConfigurationSaveMode.Modified);
+                config.Save(ConfigurationSaveMode.Modified);
                 // RefreshSection makes the next ConfigurationManager.AppSettings read return the
                 // value just saved instead of the cached one.
-                ConfigurationManager.RefreshSection(config0.AppSettings.SectionInformation.Name);
+                ConfigurationManager.RefreshSection(config.AppSettings.SectionInformation.Name);
             }
-            catch (ConfigurationErrorsException ex0)
+            catch (ConfigurationErrorsException ex)
             {
                 Console.WriteLine(LocRM.GetString("MSG_SETTING_SAVE_FAILED"));
             }
@@ -444,7 +444,7 @@ namespace OtoscopeForWindows
             pictureimage = null;
             picturewidth = 0;
             pictureheight = 0;
-            pictureboosttimes = 1;
+            pictureZoomLevel = 1;
             showPicture();
         }
 
@@ -461,7 +461,7 @@ namespace OtoscopeForWindows
             pictureimage = null;
             picturewidth = 0;
             pictureheight = 0;
-            pictureboosttimes = 1;
+            pictureZoomLevel = 1;
             showPicture();
         }
 
@@ -480,14 +480,14 @@ namespace OtoscopeForWindows
                 return;
             }
 
-            if (boosttimes > 1)
+            if (zoomLevel > 1)
             {
-                boosttimes--;
+                zoomLevel--;
                 // This undoes the matching zoomIn step: decrement first, then divide by the same
                 // factor, e.g. 175 → 350 → 560 → 640. Each step truncates, so a round trip is not
                 // always exact.
-                width = (width * 8) / (8 - (boosttimes * 3) / 2);
-                height = (height * 8) / (8 - (boosttimes * 3) / 2);
+                width = (width * 8) / (8 - (zoomLevel * 3) / 2);
+                height = (height * 8) / (8 - (zoomLevel * 3) / 2);
             }
         }
 
@@ -620,36 +620,36 @@ namespace OtoscopeForWindows
         }
 
 
-        private delegate void ToastDismissCallback(Control forForm);
+        private delegate void ToastDismissCallback(Control toast);
 
 
-        void dismissToast(Control form)
+        void dismissToast(Control toast)
         {
-            // The parameter is the toast label. A label without a parent has already been removed.
-            if (form == null || form.Parent == null)
+            // A label without a parent has already been removed.
+            if (toast == null || toast.Parent == null)
             {
                 return;
             }
 
-            if (form.InvokeRequired)
+            if (toast.InvokeRequired)
             {
                 ToastDismissCallback d = new ToastDismissCallback(dismissToast);
                 try
                 {
-                    form.Invoke(d, new object[] { form });
+                    toast.Invoke(d, new object[] { toast });
                 }
                 catch (Exception e)
                 {
-                    form = null;
+                    toast = null;
                 }
             }
             else
             {
                 try
                 {
-                    form.Parent.Controls.Remove(form);
-                    form.Dispose();
-                    form = null;
+                    toast.Parent.Controls.Remove(toast);
+                    toast.Dispose();
+                    toast = null;
                 }
                 catch (Exception e)
                 {
@@ -685,11 +685,11 @@ namespace OtoscopeForWindows
 
             sfd.SelectedPath = ConfigurationManager.AppSettings["address"] ?? MEDIA_DEFAULT_PATH;
 
-            // With no device at start, Threadcheckoutotoscope sees checkUSB fail at once and
-            // passes straight to Threadcheckotoscope, which shows the not-found message.
+            // With no device at start, watchForDisconnect sees checkUSB fail at once and
+            // passes straight to watchForReconnect, which shows the not-found message.
             if (!checkUSB())
             {
-                Thread thread = new Thread(Threadcheckoutotoscope);
+                Thread thread = new Thread(watchForDisconnect);
                 thread.Start();
             }
             else
@@ -733,7 +733,7 @@ namespace OtoscopeForWindows
                     // A camera plugged back in starts again at this size, so crop and zoom start over.
                     width = 0;
                     height = 0;
-                    boosttimes = 1;
+                    zoomLevel = 1;
 
                 }
                 catch (Exception e1)
@@ -755,8 +755,8 @@ namespace OtoscopeForWindows
                 //Add Resolution Menu
                 videoCapabilitiesLength = cam.VideoCapabilities.Length;
 
-                menuItemPictureResolutionNum = new MenuItem[videoCapabilitiesLength];
-                menuItemVideoResolutionNum1 = new MenuItem[videoCapabilitiesLength];
+                pictureResolutionItems = new MenuItem[videoCapabilitiesLength];
+                videoResolutionItems = new MenuItem[videoCapabilitiesLength];
 
                 // This sorts by largest pixel count first. The live resolution and photo size
                 // above were taken from entry 0 before the sort. The menus are filled in sorted
@@ -766,39 +766,39 @@ namespace OtoscopeForWindows
 
                 for (int i = 0; i < videoCapabilitiesLength; i++)
                 {
-                    menuItemVideoResolutionNum1[i] = new MenuItem();
-                    menuItemVideoResolutionNum1[i].Click += new EventHandler(menuItemVideoResolutionNum_Click);
-                    menuItemVideoResolutionNum1[i].OwnerDraw = true;
-                    menuItemVideoResolutionNum1[i].DrawItem += new DrawItemEventHandler(menuItem_DrawItem);
-                    menuItemVideoResolutionNum1[i].MeasureItem += new MeasureItemEventHandler(item_MeasureItem);
-                    menuItemVideoResolutionNum1[i].Text = cam.VideoCapabilities[i].FrameSize.Width + " x " + cam.VideoCapabilities[i].FrameSize.Height;
+                    videoResolutionItems[i] = new MenuItem();
+                    videoResolutionItems[i].Click += new EventHandler(videoResolutionItem_Click);
+                    videoResolutionItems[i].OwnerDraw = true;
+                    videoResolutionItems[i].DrawItem += new DrawItemEventHandler(menuItem_DrawItem);
+                    videoResolutionItems[i].MeasureItem += new MeasureItemEventHandler(item_MeasureItem);
+                    videoResolutionItems[i].Text = cam.VideoCapabilities[i].FrameSize.Width + " x " + cam.VideoCapabilities[i].FrameSize.Height;
                 }
 
-                for (int i = 0; i < menuItemPictureResolutionNum.Length; i++)
+                for (int i = 0; i < pictureResolutionItems.Length; i++)
                 {
-                    menuItemPictureResolutionNum[i] = new MenuItem();
+                    pictureResolutionItems[i] = new MenuItem();
 
-                    menuItemPictureResolutionNum[i].Click += new EventHandler(menuItemPictureResolutionNum_Click);
-                    menuItemPictureResolutionNum[i].OwnerDraw = true;
-                    menuItemPictureResolutionNum[i].DrawItem += new DrawItemEventHandler(menuItem_DrawItem);
-                    menuItemPictureResolutionNum[i].MeasureItem += new MeasureItemEventHandler(item_MeasureItem);
-                    menuItemPictureResolutionNum[i].Text = cam.VideoCapabilities[i].FrameSize.Width + " x " + cam.VideoCapabilities[i].FrameSize.Height;
+                    pictureResolutionItems[i].Click += new EventHandler(pictureResolutionItem_Click);
+                    pictureResolutionItems[i].OwnerDraw = true;
+                    pictureResolutionItems[i].DrawItem += new DrawItemEventHandler(menuItem_DrawItem);
+                    pictureResolutionItems[i].MeasureItem += new MeasureItemEventHandler(item_MeasureItem);
+                    pictureResolutionItems[i].Text = cam.VideoCapabilities[i].FrameSize.Width + " x " + cam.VideoCapabilities[i].FrameSize.Height;
 
                 }
 
                 // This needs at least two capabilities, otherwise index 1 throws.
-                menuItemVideoResolutionNum1[1].Checked = true;
+                videoResolutionItems[1].Checked = true;
                 videoResolutionMenu.MenuItems.Clear();
-                videoResolutionMenu.MenuItems.AddRange(menuItemVideoResolutionNum1);
+                videoResolutionMenu.MenuItems.AddRange(videoResolutionItems);
                 videoResolutionMenu2.MenuItems.Clear();
 
-                menuItemPictureResolutionNum[0].Checked = true;
+                pictureResolutionItems[0].Checked = true;
                 pictureResolutionMenu.MenuItems.Clear();
-                pictureResolutionMenu.MenuItems.AddRange(menuItemPictureResolutionNum);
+                pictureResolutionMenu.MenuItems.AddRange(pictureResolutionItems);
 
             }
 
-            Thread thread = new Thread(Threadcheckoutotoscope);
+            Thread thread = new Thread(watchForDisconnect);
             thread.Start();
         }
 
@@ -938,15 +938,15 @@ namespace OtoscopeForWindows
             }
         }
 
-        private void menuItemVideoResolutionNum_Click(object sender, EventArgs e)
+        private void videoResolutionItem_Click(object sender, EventArgs e)
         {
             for (int i = 0; i < videoCapabilitiesLength; i++)
             {
-                menuItemVideoResolutionNum1[i].Checked = false;
+                videoResolutionItems[i].Checked = false;
             }
 
             int idx = ((MenuItem)sender).Index;
-            menuItemVideoResolutionNum1[idx].Checked = true;
+            videoResolutionItems[idx].Checked = true;
 
             // The new resolution is applied when the camera starts again, so the camera is stopped
             // first. Zeroing width and height lets the next frame reset the crop to the new size,
@@ -958,18 +958,18 @@ namespace OtoscopeForWindows
 
             cam.Start(); width = 0;
             height = 0;
-            boosttimes = 1;
+            zoomLevel = 1;
         }
 
-        private void menuItemPictureResolutionNum_Click(object sender, EventArgs e)
+        private void pictureResolutionItem_Click(object sender, EventArgs e)
         {
             for (int i = 0; i < videoCapabilitiesLength; i++)
             {
-                menuItemPictureResolutionNum[i].Checked = false;
+                pictureResolutionItems[i].Checked = false;
             }
 
             int idx = ((MenuItem)sender).Index;
-            menuItemPictureResolutionNum[idx].Checked = true;
+            pictureResolutionItems[idx].Checked = true;
 
             // This uses the same stop/start order as the video menu. Clearing pictureimage forces
             // the next preview to reload.
@@ -980,7 +980,7 @@ namespace OtoscopeForWindows
 
             cam.Start(); width = 0;
             height = 0;
-            boosttimes = 1;
+            zoomLevel = 1;
             pictureimage = null;
         }
 
@@ -1073,12 +1073,12 @@ namespace OtoscopeForWindows
         private void btn_zoom_in_onClicked(object sender, EventArgs e)
         {
             // Uses the same 7/8, 5/8, 4/8 steps as the live zoom, applied to the saved photo.
-            if (pictureboosttimes <= 3)
+            if (pictureZoomLevel <= 3)
             {
-                picturewidth = (picturewidth * (8 - ((pictureboosttimes * 3) / 2))) / 8;
-                pictureheight = (pictureheight * (8 - ((pictureboosttimes * 3) / 2))) / 8;
+                picturewidth = (picturewidth * (8 - ((pictureZoomLevel * 3) / 2))) / 8;
+                pictureheight = (pictureheight * (8 - ((pictureZoomLevel * 3) / 2))) / 8;
                 pictureimage = null;
-                pictureboosttimes++;
+                pictureZoomLevel++;
                 showPicture();
             }
         }
@@ -1086,11 +1086,11 @@ namespace OtoscopeForWindows
         private void btn_zoom_out_onClicked(object sender, EventArgs e)
         {
 
-            if (pictureboosttimes >= 2)
+            if (pictureZoomLevel >= 2)
             {
-                pictureboosttimes--;
-                picturewidth = (picturewidth * 8) / (8 - (pictureboosttimes * 3) / 2);
-                pictureheight = (pictureheight * 8) / (8 - (pictureboosttimes * 3) / 2);
+                pictureZoomLevel--;
+                picturewidth = (picturewidth * 8) / (8 - (pictureZoomLevel * 3) / 2);
+                pictureheight = (pictureheight * 8) / (8 - (pictureZoomLevel * 3) / 2);
                 pictureimage = null;
                 showPicture();
             }
@@ -1098,9 +1098,9 @@ namespace OtoscopeForWindows
 
         private void btn_formate_onClicked(object sender, EventArgs e)
         {
-            String imgsavename = InputBoxString == null ? "yyyyMMdd_hhmmss_xxx" : InputBoxString;
+            String imgsavename = pictureNamePattern == null ? "yyyyMMdd_hhmmss_xxx" : pictureNamePattern;
             // Cancelling stores null, which sends imgSaveName back to the plain timestamp.
-            InputBoxString = InputBox(LocRM.GetString("VALUE_IMAGE_TITLE"), LocRM.GetString("VALUE_IMAGE_FORMAT"), imgsavename);
+            pictureNamePattern = InputBox(LocRM.GetString("VALUE_IMAGE_TITLE"), LocRM.GetString("VALUE_IMAGE_FORMAT"), imgsavename);
         }
 
         private void btn_save_onClicked(object sender, EventArgs e)
@@ -1110,21 +1110,21 @@ namespace OtoscopeForWindows
             sfd.ShowDialog();
             try
             {
-                Configuration config0 = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                KeyValueConfigurationCollection ConfigCollection0 = config0.AppSettings.Settings;
-                if (ConfigCollection0["address"] == null)
+                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                KeyValueConfigurationCollection settings = config.AppSettings.Settings;
+                if (settings["address"] == null)
                 {
-                    ConfigCollection0.Add("address", sfd.SelectedPath);
+                    settings.Add("address", sfd.SelectedPath);
                 }
                 else
                 {
-                    ConfigCollection0["address"].Value = sfd.SelectedPath;
+                    settings["address"].Value = sfd.SelectedPath;
                 }
 
-                config0.Save(ConfigurationSaveMode.Modified);
-                ConfigurationManager.RefreshSection(config0.AppSettings.SectionInformation.Name);
+                config.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection(config.AppSettings.SectionInformation.Name);
             }
-            catch (ConfigurationErrorsException ex0)
+            catch (ConfigurationErrorsException ex)
             {
                 Console.WriteLine(LocRM.GetString("MSG_SETTING_SAVE_FAILED"));
             }

@@ -58,9 +58,9 @@ namespace OtoscopeForWindows.Tests
             Start();
             Assert.AreEqual(new Size(640, 480), LiveSize());
             Assert.AreEqual(new[] { "1280 x 720", "640 x 480", "320 x 240" },
-                form.menuItemVideoResolutionNum1.Select(item => item.Text).ToArray());
+                form.videoResolutionItems.Select(item => item.Text).ToArray());
             Assert.AreEqual(new[] { false, true, false },
-                form.menuItemVideoResolutionNum1.Select(item => item.Checked).ToArray());
+                form.videoResolutionItems.Select(item => item.Checked).ToArray());
         }
 
         [Test]
@@ -117,10 +117,10 @@ namespace OtoscopeForWindows.Tests
             Start();
             Click("zoomIn");
             Assert.IsTrue(WaitFor(() => LiveSize().Width == 560));
-            form.menuItemVideoResolutionNum1[0].PerformClick();
+            form.videoResolutionItems[0].PerformClick();
             Assert.IsTrue(WaitFor(() => LiveSize() == new Size(1280, 720)));
-            Assert.IsTrue(form.menuItemVideoResolutionNum1[0].Checked);
-            Assert.IsFalse(form.menuItemVideoResolutionNum1[1].Checked);
+            Assert.IsTrue(form.videoResolutionItems[0].Checked);
+            Assert.IsFalse(form.videoResolutionItems[1].Checked);
             Click("zoomIn");
             Assert.IsTrue(WaitFor(() => LiveSize().Width == 1120));
         }
@@ -141,7 +141,7 @@ namespace OtoscopeForWindows.Tests
         public void UnpluggingShowsNotFoundOnceAndReplugRestartsTheCamera()
         {
             Start();
-            form.menuItemVideoResolutionNum1[0].PerformClick();
+            form.videoResolutionItems[0].PerformClick();
             Assert.IsTrue(WaitFor(() => LiveSize().Width == 1280));
             Click("zoomIn");
             Assert.IsTrue(WaitFor(() => LiveSize().Width == 1120));
@@ -342,7 +342,7 @@ namespace OtoscopeForWindows.Tests
             Assert.GreaterOrEqual(changes, 4, "the record button blinks");
             Assert.IsFalse(elsewhere, "on the window's thread");
 
-            form.menuItemVideoResolutionNum1[0].PerformClick();
+            form.videoResolutionItems[0].PerformClick();
             Assert.IsTrue(WaitFor(() => LiveSize() == new Size(1280, 720)));
             Pump(1000);
             Assert.AreEqual("mpeg4,1280,720,20/1", Record(1));
@@ -353,7 +353,7 @@ namespace OtoscopeForWindows.Tests
             string[] before = Videos();
             Click("record");
             Pump(500);
-            form.menuItemVideoResolutionNum1[1].PerformClick();
+            form.videoResolutionItems[1].PerformClick();
             Assert.IsTrue(WaitFor(() => LiveSize() == new Size(640, 480)), "the live view follows");
             Click("record");
             string video = Videos().Except(before).Single();
