@@ -341,11 +341,11 @@ namespace OtoscopeForWindows
             imgname = imgname.Replace("yyyy", "" + DateTime.Now.Year);
             // Replace is case-sensitive, so "MM" is the month and "mm" below is the minute. "hh"
             // gets DateTime.Hour, the 24-hour value.
-            imgname = imgname.Replace("MM", "" + string.Format("{0:D2}", DateTime.Now.Month));
-            imgname = imgname.Replace("dd", "" + string.Format("{0:D2}", DateTime.Now.Day));
-            imgname = imgname.Replace("hh", "" + string.Format("{0:D2}", DateTime.Now.Hour));
-            imgname = imgname.Replace("mm", "" + string.Format("{0:D2}", DateTime.Now.Minute));
-            imgname = imgname.Replace("ss", "" + string.Format("{0:D2}", DateTime.Now.Second));
+            imgname = imgname.Replace("MM", string.Format("{0:D2}", DateTime.Now.Month));
+            imgname = imgname.Replace("dd", string.Format("{0:D2}", DateTime.Now.Day));
+            imgname = imgname.Replace("hh", string.Format("{0:D2}", DateTime.Now.Hour));
+            imgname = imgname.Replace("mm", string.Format("{0:D2}", DateTime.Now.Minute));
+            imgname = imgname.Replace("ss", string.Format("{0:D2}", DateTime.Now.Second));
             return imgname;
         }
 
@@ -546,7 +546,7 @@ namespace OtoscopeForWindows
             lText.Top = 45;
             lText.Width = 160;
             lText.Parent = form;
-            lText.Text = (string)Default;
+            lText.Text = Default;
             lText.SelectAll();
 
             Button bOk = new Button();
@@ -567,7 +567,7 @@ namespace OtoscopeForWindows
             try
             {
                 if (form.ShowDialog() == DialogResult.OK)
-                    return (string)lText.Text;
+                    return lText.Text;
                 else
                     return null;
             }
@@ -587,7 +587,7 @@ namespace OtoscopeForWindows
                 toastMsg.BackColor = Color.Gray;
                 toastMsg.ForeColor = Color.White;
                 toastMsg.AutoSize = true;
-                toastMsg.Font = toastMsg.Font = new System.Drawing.Font("宋体", 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+                toastMsg.Font = new System.Drawing.Font("宋体", 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
                 toastMsg.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 
 
@@ -610,8 +610,8 @@ namespace OtoscopeForWindows
                 });
                 toastMsg.Tag = timer;
 
-                // A period of -1 makes the timer fire only once, after duration milliseconds.
-                timer.Change(duration, -1);
+                // An infinite period makes the timer fire only once, after duration milliseconds.
+                timer.Change(duration, Timeout.Infinite);
             }
             catch (Exception e)
             {
@@ -653,8 +653,7 @@ namespace OtoscopeForWindows
                 }
                 catch (Exception e)
                 {
-                    String s = "Toast dismiss has exception: " + e.GetType().Name + "\nMessage: " + e.Message + "\nStackTrace" + e.StackTrace;
-                    Console.WriteLine(s);
+                    Console.WriteLine("Toast dismiss has exception: " + e.GetType().Name + "\nMessage: " + e.Message + "\nStackTrace" + e.StackTrace);
                 }
             }
         }
@@ -804,11 +803,6 @@ namespace OtoscopeForWindows
 
         private void item_MeasureItem(object sender, MeasureItemEventArgs e)
         {
-            MenuItem item1 = (MenuItem)sender;
-            Graphics gr = e.Graphics;
-            Font f = new Font("Arial", 10, System.Drawing.FontStyle.Italic);
-            f.Dispose();
-
             // Every resolution item gets a fixed 200 x 40 size; the text is not measured.
             e.ItemWidth = 200;
             e.ItemHeight = 40;
@@ -823,7 +817,6 @@ namespace OtoscopeForWindows
             string text = ((MenuItem)sender).Text;
             Brush brush = Brushes.Black;
             Font font = new Font(FontFamily.GenericSerif, 30, GraphicsUnit.Pixel);
-            SizeF labelSize = e.Graphics.MeasureString(text, font);
             if ((e.State & DrawItemState.Selected) != 0)
             {
                 e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
@@ -1017,12 +1010,9 @@ namespace OtoscopeForWindows
         }
 
         private void btn_cameraSnapshot_onClicked(object sender, EventArgs e) {
-            ButtonClickDelegate d = delegate(object obj, EventArgs ee) {
-                capture_Click(obj, ee);
-            };
             // Marshals the device button event onto the UI thread. new object[2] passes null for
             // both sender and EventArgs, and capture_Click uses neither.
-            this.Invoke(d, new object[2]);
+            this.Invoke(new ButtonClickDelegate(capture_Click), new object[2]);
         }
 
         bool checkUSB()
